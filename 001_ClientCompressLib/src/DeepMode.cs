@@ -1,0 +1,8 @@
+namespace ClientCompressLib
+{
+    public enum DeepMode
+    {
+        Recursive,
+        NonRecursive
+    }
+}
