@@ -125,6 +125,7 @@ namespace CaldeLia
 
                 // online-suche
                 MacClientUpdateChecker ws = new MacClientUpdateChecker();
+                ws.Url = Environment.GetEnvironmentVariable("CALDELIA_UPDATE_CHECKER_URL") ?? ws.Url;
                 ws.IsUpdateAvailableCompleted += new IsUpdateAvailableCompletedEventHandler(ws_IsUpdateAvailableCompleted);
                 ws.IsUpdateAvailableAsync(_updateCheckerInfo);
             }

@@ -181,7 +181,7 @@ namespace CaldeLia
 				_fsc.TransferFileCompleted += fsc_TransferFileCompleted;
 				
 				_fscInfo = new VelneLioInformation ();
-                _fscInfo.ServerWebServiceUri = new Uri ("https://www.files.example/WebServices/WindowsClientCommunicationService.asmx");
+                _fscInfo.ServerWebServiceUri = new Uri (Environment.GetEnvironmentVariable ("CALDELIA_UPLOAD_SERVICE_URL") ?? "https://www.files.example/WebServices/WindowsClientCommunicationService.asmx");
 				_fscInfo.ClientFilePath = e.Result.ZipFilePath;
 				// Splits the entered address string into separate recipients for the service.
 				_fscInfo.EMailReceiverAddresses = StringHelper.SplitEMailAddresses (_inputInformation.EMailReceiverAddresses, true);
@@ -302,7 +302,7 @@ namespace CaldeLia
 					ButtonCancel.Enabled = false;
 					// Disabled so a second click cannot issue another cancel before the completion
 					// event arrives.
-					ButtonCancel.StringValue = "Cancelling...";
+					ButtonCancel.Title = "Cancelling...";
 					
 					ImageCompressing.Image = ImageHelper.LoadFromResource("minus-circle.png");
 					LabelCompressing.TextColor = NSColor.ControlText;
@@ -314,7 +314,7 @@ namespace CaldeLia
 			    {
 					_fsc.CancelAsynchronous(_fscUserState);
 					ButtonCancel.Enabled = false;
-					ButtonCancel.StringValue = "Cancelling...";
+					ButtonCancel.Title = "Cancelling...";
 					
 					ImageUploading.Image = ImageHelper.LoadFromResource("minus-circle.png");
 					LabelUploading.TextColor = NSColor.ControlText;
