@@ -82,8 +82,8 @@ namespace CaldeLia.Tests
 		public void CancelEndsCancelledAndDeletesThePartialArchive ()
 		{
 			var items = new CompressHeterogenousInfos ();
-			for (int i = 0; i < 5; i++)
-				items.AddFile (TransferServiceFixture.NewFile (100 + i));
+			for (int i = 0; i < 8; i++)
+				items.AddFile (TransferServiceFixture.NewFile (1500000 + i));
 			var before = Directory.GetFiles (Path.GetTempPath (), "*.zip");
 
 			var result = Compress (items, true, (client, state) => client.CancelAsynchronous (state));
