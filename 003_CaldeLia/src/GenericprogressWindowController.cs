@@ -107,16 +107,25 @@ namespace CaldeLia {
             // then.
             this._bw.CancelAsync();
             int i = 0;
-            // Blocks the calling thread, polling every 500 ms. At i = 21 (10500 ms) the limit of
-            // 10000 is exceeded and it throws.
+            // Runs the run loop, polling every 500 ms, so the worker's completion posted to this
+            // thread can arrive. At i = 21 (10500 ms) the limit of 10000 is exceeded and it throws.
             while (this._bw.IsBusy) {
-                Thread.Sleep(500);
+                NSRunLoop.Current.RunUntil(NSDate.FromTimeIntervalSinceNow(0.5));
                 i = (i + 1);
                 if (((i * 500) 
                             > 10000)) {
                     throw new System.ApplicationException("Cancelling took too long.");
                 }
             }
+        }
+        
+        /// <summary>
+        /// Shows the window and starts the worker with AsyncArgument; read Window and add the
+        /// handlers before.
+        /// </summary>
+        public override void ShowWindow(NSObject sender) {
+            base.ShowWindow(sender);
+            this._bw.RunWorkerAsync(this._asyncArgument);
         }
         
         public void SetProgressText(string value) {
@@ -138,6 +147,10 @@ namespace CaldeLia {
         /// <param name="sender">Event sender.</param>
         /// <param name="e">Event arguments.</param>
         private void HandleProgressChanged(object sender, ProgressChangedEventArgs e) {
+            this.ProgressBarControl.DoubleValue = e.ProgressPercentage;
+            if ((e.UserState is string)) {
+                this.SetProgressText(((string)(e.UserState)));
+            }
         }
         
         /// <summary>
@@ -146,6 +159,9 @@ namespace CaldeLia {
         /// <param name="sender">Event sender.</param>
         /// <param name="e">Event arguments.</param>
         private void HandleRunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e) {
+            // Closing the window also ends a modal run of it.
+            this._workCompletedArgs = e;
+            this.Window.Close();
         }
         
         protected BackgroundWorker BackgroundWorker {

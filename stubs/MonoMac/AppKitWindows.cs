@@ -90,6 +90,7 @@ namespace MonoMac.AppKit
 		public int RunModalForWindow (NSWindow window)
 		{
 			modalWindows.Push (window);
+			window.Form.Hide ();
 			window.Form.ShowDialog ();
 			return -1000;
 		}
@@ -122,6 +123,8 @@ namespace MonoMac.AppKit
 		public NSWindow (IntPtr handle)
 		{
 			Form.FormClosing += (sender, e) => RaiseWillClose ();
+			// Windows Forms disables a form that was shown before its modal run; AppKit does not.
+			Form.VisibleChanged += (sender, e) => Form.Enabled |= Form.Visible && Form.Modal;
 		}
 
 		public NSWindow (NSCoder coder) : this (IntPtr.Zero) { }
@@ -222,7 +225,10 @@ namespace MonoMac.AppKit
 		{
 			NSApplication.SharedApplication.OnUiThread (() => {
 				RaiseWillClose ();
-				Form.Close ();
+				if (Form.Modal)
+					Form.DialogResult = DialogResult.Cancel;
+				else
+					Form.Close ();
 			});
 		}
 	}

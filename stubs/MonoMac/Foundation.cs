@@ -63,6 +63,26 @@ namespace MonoMac.Foundation
 		public override string ToString () { return AbsoluteString; }
 	}
 
+	public class NSDate : NSObject
+	{
+		internal DateTime Value;
+		public static NSDate FromTimeIntervalSinceNow (double seconds) { return new NSDate { Value = DateTime.Now.AddSeconds (seconds) }; }
+	}
+
+	/// <summary>The run loop is Windows Forms' message loop of the calling thread.</summary>
+	public class NSRunLoop : NSObject
+	{
+		public static NSRunLoop Current { get; } = new NSRunLoop ();
+
+		public void RunUntil (NSDate date)
+		{
+			while (DateTime.Now < date.Value) {
+				System.Windows.Forms.Application.DoEvents ();
+				System.Threading.Thread.Sleep (10);
+			}
+		}
+	}
+
 	public class NSDictionary : NSObject
 	{
 		readonly Dictionary<string, NSObject> values;

@@ -129,6 +129,8 @@ namespace CaldeLia.Tests
 				return false;
 			});
 
+			// The finish notice's 1.5 s timer, which would quit the next test's app, runs out first.
+			System.Threading.Thread.Sleep (2000);
 			Assert.Equal ("Cancelling...", Ui.Get<NSButton> (controller, "ButtonCancel").Title);
 			Assert.Equal ("Canceled.", Ui.Get<NSTextField> (controller, "LabelProgressText").StringValue);
 		}

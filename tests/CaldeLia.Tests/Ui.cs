@@ -63,6 +63,12 @@ namespace CaldeLia.Tests
 				// Closed as the quitting app would be, so their timers stop.
 				foreach (var form in Application.OpenForms.Cast<Form> ().ToArray ())
 					form.Close ();
+				// Takes the quit that a Terminate while closing them leaves for the next loop.
+				var flush = new System.Windows.Forms.Timer { Interval = 20 };
+				flush.Tick += (sender, e) => Application.ExitThread ();
+				flush.Start ();
+				Application.Run ();
+				flush.Dispose ();
 				done.Set ();
 			});
 			done.Wait ();
