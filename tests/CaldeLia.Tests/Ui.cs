@@ -8,10 +8,13 @@ using MonoMac.AppKit;
 
 namespace CaldeLia.Tests
 {
-	/// <summary>Runs app code on a new UI thread, the way NSApplication.Main runs it.</summary>
+	/// <summary>Runs app code on one UI thread, the way NSApplication.Main runs it.</summary>
 	static class Ui
 	{
 		static readonly BlockingCollection<Action> work = new BlockingCollection<Action> ();
+
+		/// <summary>The first failure on the UI thread in the current Run.</summary>
+		static Exception error;
 
 		/// <summary>One UI thread for all tests: Mono's Windows Forms keeps to the thread of its first loop.</summary>
 		static readonly Thread uiThread = StartUiThread ();
@@ -19,6 +22,7 @@ namespace CaldeLia.Tests
 		static Thread StartUiThread ()
 		{
 			var thread = new Thread (() => {
+				Application.ThreadException += (sender, e) => { error = error ?? e.Exception; Application.ExitThread (); };
 				foreach (var action in work.GetConsumingEnumerable ())
 					action ();
 			}) { IsBackground = true };
@@ -33,11 +37,10 @@ namespace CaldeLia.Tests
 		/// </summary>
 		public static void Run (Action body, Func<bool> step = null, bool loop = true)
 		{
-			Exception error = null;
+			error = null;
 			var done = new ManualResetEventSlim ();
 			work.Add (() => {
 				NSApplication.Init ();
-				Application.ThreadException += (sender, e) => { error = error ?? e.Exception; Application.ExitThread (); };
 				var started = DateTime.Now;
 				var timer = new System.Windows.Forms.Timer { Interval = 50 };
 				timer.Tick += (sender, e) => {
