@@ -91,10 +91,10 @@ namespace VelneLio.ClientUploadLib
         {
             // Cancelling only removes the entry; the worker sees the missing key before the next
             // chunk and stops there.
-            AsyncOperation asyncOp = _userStateToLifetime[userState] as AsyncOperation;
-            if (asyncOp != null)
+            lock (_userStateToLifetime.SyncRoot)
             {
-                lock (_userStateToLifetime.SyncRoot)
+                AsyncOperation asyncOp = _userStateToLifetime[userState] as AsyncOperation;
+                if (asyncOp != null)
                 {
                     _userStateToLifetime.Remove(userState);
                 }
@@ -143,7 +143,7 @@ namespace VelneLio.ClientUploadLib
                 AdditionalRemarks = information.AdditionalRemarks,
                 EMailBody = information.EMailBody,
                 EMailSubject = information.EMailSubject,
-                Language = information.Culture.Name.Substring(0, 2),
+                Language = information.Culture.TwoLetterISOLanguageName,
                 EMailReceiverAddresses = information.EMailReceiverAddresses,
                 FileName = information.SuggestedFileName != null && information.SuggestedFileName.Length > 0 ? information.SuggestedFileName : Path.GetFileName(information.ClientFilePath),
                 IsPasswordProtected = information.IsPasswordProtected,
@@ -237,9 +237,11 @@ namespace VelneLio.ClientUploadLib
                     result.DownloadUrlValidUntil = transferResult.DownloadUrlExpirationDate;
                 }
 
-                // Set even after a cancel breaks the loop, so that UserCanceled is overwritten
-                // here.
-                result.Result = VelneLioResult.TransferResult.SuccessfullyUploaded;
+                // A cancel that broke the loop keeps UserCanceled.
+                if (result.Result != VelneLioResult.TransferResult.UserCanceled)
+                {
+                    result.Result = VelneLioResult.TransferResult.SuccessfullyUploaded;
+                }
                 return result;
             }
         }
@@ -270,7 +272,7 @@ namespace VelneLio.ClientUploadLib
                 catch (WebException)
                 {
                     retryCount++;
-                    _totalRetryCount++;
+                    Interlocked.Increment(ref _totalRetryCount);
 
                     if (retryCount > MaxRetriesPerChunckCount)
                     {
@@ -341,7 +343,10 @@ namespace VelneLio.ClientUploadLib
         {
             // A missing entry counts as canceled, so it is also true after a normal completion has
             // removed it.
-            return (_userStateToLifetime[userState] == null);
+            lock (_userStateToLifetime.SyncRoot)
+            {
+                return (_userStateToLifetime[userState] == null);
+            }
         }
 
         private void transferWorker(VelneLioInformation information, AsyncOperation asyncOperation)

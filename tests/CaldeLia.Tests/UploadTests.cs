@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using System.Net;
 using System.IO;
 using System.Threading;
@@ -70,6 +71,8 @@ namespace CaldeLia.Tests
 			Assert.True (completed.Cancelled);
 			Assert.Throws<InvalidOperationException> (() => completed.Result);
 			Assert.Single (progress);
+			var result = (VelneLioResult)typeof (TransferFileCompletedEventArgs).GetField ("_result", BindingFlags.Instance | BindingFlags.NonPublic).GetValue (completed);
+			Assert.Equal (VelneLioResult.TransferResult.UserCanceled, result.Result);
 		}
 	}
 }
