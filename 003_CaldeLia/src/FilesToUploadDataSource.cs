@@ -41,7 +41,7 @@ namespace CaldeLia
 			if (string.IsNullOrWhiteSpace (str))
 				return str;
 			
-			return HttpUtility.UrlDecode (str);
+			return System.Uri.UnescapeDataString (str);
 		}
 	}
 }

@@ -56,12 +56,11 @@ namespace CaldeLia {
         public event ProgressChangedEventHandler ProgressChanged {
             add {
                 this._bw.ProgressChanged += value;
-                // Adding a handler enables progress reporting. Removing one disables it even if
-                // other handlers remain, and ReportProgress throws while it is off.
+                // Adding a handler enables progress reporting. Removing one leaves it on, since the
+                // internal handler remains.
                 this._bw.WorkerReportsProgress = true;
             }
             remove {
-                this._bw.WorkerReportsProgress = false;
                 this._bw.ProgressChanged -= value;
             }
         }

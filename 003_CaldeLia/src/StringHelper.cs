@@ -238,9 +238,9 @@ namespace CaldeLia {
                         break;
                     case State.InQuote:
                         // Inside quotes every character is kept, including separators, until the
-                        // next quote character.
+                        // next quote character; the token then goes on to the next separator.
                         if (quotes.Contains(c)) {
-                            state = State.None;
+                            state = State.InSeparator;
                         }
                         break;
                 }

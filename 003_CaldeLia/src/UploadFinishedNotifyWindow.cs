@@ -81,7 +81,7 @@ namespace CaldeLia {
                 // Stopped first because a System.Timers.Timer repeats by default. This makes the
                 // close run only once.
                 this._timerShow.Stop();
-                coreClose();
+                this.BeginInvokeOnMainThread(coreClose);
             };
             this._timerShow.Start();
         }

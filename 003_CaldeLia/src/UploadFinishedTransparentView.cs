@@ -28,13 +28,13 @@ namespace CaldeLia {
         }
         
         /// <summary>
-        /// Fills the dirty rectangle with black using a corner radius of 6 points. The window's
+        /// Fills the bounds with black using a corner radius of 6 points. The window's
         /// clear background and 0.7 alpha make it show as a translucent box.
         /// </summary>
         public override void DrawRect(RectangleF dirtyRect) {
             base.DrawRect(dirtyRect);
             // get a rounded rectangle path
-            NSBezierPath path = NSBezierPath.FromRoundedRect(dirtyRect, 6, 6);
+            NSBezierPath path = NSBezierPath.FromRoundedRect(this.Bounds, 6, 6);
             // fill it with black
             NSColor.Black.Set();
             path.Fill();

@@ -263,14 +263,17 @@ namespace CaldeLia
 
 		/// <summary>
 		/// Resets state so a late cancel click cannot target a finished operation, then swaps to
-		/// the finish notice.
+		/// the finish notice unless the upload was canceled or failed.
 		/// </summary>
 		void endUploading(bool canceled)
 		{
 			_workflowState = WorkflowState.Idle;
-			var notify = new UploadFinishedNotifyWindowController ();
-			notify.ShowWindow (this);
-			Window.IsVisible = false;
+			if(!canceled)
+			{
+				var notify = new UploadFinishedNotifyWindowController ();
+				notify.ShowWindow (this);
+				Window.IsVisible = false;
+			}
 		}
 
 		protected internal bool WasCanceled {get;set;}

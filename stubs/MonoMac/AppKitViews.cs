@@ -23,6 +23,10 @@ namespace MonoMac.AppKit
 		/// <summary>The Windows Forms control that shows this view.</summary>
 		public Control Control { get; private set; }
 
+		public RectangleF Bounds {
+			get { return new RectangleF (0, 0, Control.Width, Control.Height); }
+		}
+
 		public bool Hidden {
 			get { return hidden; }
 			set { hidden = value; Control.Visible = !value; }

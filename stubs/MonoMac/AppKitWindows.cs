@@ -48,10 +48,11 @@ namespace MonoMac.AppKit
 		/// <summary>Builds the main menu of MainMenu.xib; set when that nib loads.</summary>
 		internal Func<MainMenu> MainMenuFactory;
 
-		/// <summary>Makes the calling thread the app's UI thread, with Windows Forms' synchronization context.</summary>
+		/// <summary>Makes the calling thread the app's UI thread, with a synchronization context over Windows Forms' own.</summary>
 		public static void Init ()
 		{
-			var context = new WindowsFormsSynchronizationContext ();
+			WindowsFormsSynchronizationContext.AutoInstall = false;
+			var context = new UiSynchronizationContext ();
 			SynchronizationContext.SetSynchronizationContext (context);
 			SharedApplication = new NSApplication { uiThread = Thread.CurrentThread, uiContext = context };
 		}
@@ -84,6 +85,27 @@ namespace MonoMac.AppKit
 				terminated = true;
 				Application.ExitThread ();
 			});
+		}
+
+		/// <summary>Hands what a posted callback throws to Application.ThreadException, as an unhandled error on the main thread; Mono's Windows Forms would drop it.</summary>
+		class UiSynchronizationContext : SynchronizationContext
+		{
+			readonly WindowsFormsSynchronizationContext forms = new WindowsFormsSynchronizationContext ();
+
+			public override void Send (SendOrPostCallback d, object state) { forms.Send (d, state); }
+
+			public override SynchronizationContext CreateCopy () { return this; }
+
+			public override void Post (SendOrPostCallback d, object state)
+			{
+				forms.Post (s => {
+					try {
+						d (s);
+					} catch (Exception e) {
+						Application.OnThreadException (e);
+					}
+				}, state);
+			}
 		}
 
 		/// <summary>Shows the window modally until it closes or StopModal is called.</summary>

@@ -33,11 +33,15 @@ namespace MonoMac.Foundation
 	{
 	}
 
+	public delegate void NSAction ();
+
 	public class NSObject : IDisposable
 	{
 		public NSObject () { }
 		public NSObject (IntPtr handle) { }
 		public virtual void AwakeFromNib () { }
+		/// <summary>Runs action on the app's UI thread without waiting for it.</summary>
+		public void BeginInvokeOnMainThread (NSAction action) { MonoMac.AppKit.NSApplication.SharedApplication.OnUiThread (() => action ()); }
 		public void Dispose () { }
 	}
 

@@ -3,6 +3,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Threading;
 using System.Windows.Forms;
 using ClientCompressLib;
 using ICSharpCode.SharpZipLib.Zip;
@@ -79,6 +80,7 @@ namespace CaldeLia.Tests
 				Assert.False (upload.Enabled);
 				receivers.Text = "bob@example.com; ann@example.com";
 				Assert.True (upload.Enabled);
+				Assert.Equal (new [] { "\"ann@example.com\"", "Bob <bob@example.com>", "\"carol@example.com\"" }, StringHelper.SplitEMailAddresses ("\"ann@example.com\", Bob <bob@example.com>; \"carol@example.com\"", true));
 
 				var table = Ui.Get<NSTableView> (controller, "filesTableView");
 				table.DataSource = files;
@@ -129,10 +131,27 @@ namespace CaldeLia.Tests
 				return false;
 			});
 
-			// The finish notice's 1.5 s timer, which would quit the next test's app, runs out first.
-			System.Threading.Thread.Sleep (2000);
 			Assert.Equal ("Cancelling...", Ui.Get<NSButton> (controller, "ButtonCancel").Title);
 			Assert.Equal ("Canceled.", Ui.Get<NSTextField> (controller, "LabelProgressText").StringValue);
+		}
+
+		[Fact]
+		public void FailedUploadKeepsTheProgressWindowAndShowsNoFinishNotice ()
+		{
+			Environment.SetEnvironmentVariable ("CALDELIA_UPLOAD_SERVICE_URL", "http://127.0.0.1:1/WindowsClientCommunicationService.asmx");
+			UploadProgressWindowController controller = null;
+			bool visibleAtError = false;
+			ThreadExceptionEventHandler seeWindow = (sender, e) => visibleAtError = controller.Window.IsVisible;
+			var error = Assert.Throws<Exception> (() => Ui.Run (() => {
+				Application.ThreadException += seeWindow;
+				controller = new UploadProgressWindowController ();
+				controller.Initialize (new InputInformation { FilesToUpload = new [] { Url (TransferServiceFixture.NewFile (2000)) }, EMailReceiverAddresses = "bob@example.com", Remarks = "" });
+				controller.ShowWindow (null);
+			}));
+			Application.ThreadException -= seeWindow;
+
+			Assert.IsType<WebException> (error.InnerException);
+			Assert.True (visibleAtError);
 		}
 
 		[Fact]

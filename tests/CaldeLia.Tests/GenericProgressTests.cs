@@ -16,6 +16,10 @@ namespace CaldeLia.Tests
 				controller = new GenericProgressWindowController ();
 				var window = controller.Window;
 				controller.DoWork += work;
+				// A caller's progress handler that comes and goes leaves the window's own one working.
+				ProgressChangedEventHandler gone = delegate { };
+				controller.ProgressChanged += gone;
+				controller.ProgressChanged -= gone;
 				controller.AsyncArgument = 21;
 				controller.ShowWindow (null);
 				NSApplication.SharedApplication.RunModalForWindow (window);

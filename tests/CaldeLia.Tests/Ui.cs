@@ -22,7 +22,8 @@ namespace CaldeLia.Tests
 		static Thread StartUiThread ()
 		{
 			var thread = new Thread (() => {
-				Application.ThreadException += (sender, e) => { error = error ?? e.Exception; Application.ExitThread (); };
+				// The quit is posted, so handlers that a test adds still see the windows as they were.
+				Application.ThreadException += (sender, e) => { error = error ?? e.Exception; SynchronizationContext.Current.Post (state => Application.ExitThread (), null); };
 				foreach (var action in work.GetConsumingEnumerable ())
 					action ();
 			}) { IsBackground = true };
