@@ -123,7 +123,10 @@ namespace ClientCompressLib
 
         private bool taskCanceled(object userState)
         {
-            return (_userStateToLifetime[userState] == null);
+            lock (_userStateToLifetime.SyncRoot)
+            {
+                return (_userStateToLifetime[userState] == null);
+            }
         }
 
         private void compressionWorker(CompressionInformation information, AsyncOperation asyncOperation)
