@@ -46,7 +46,7 @@ namespace MonoMac.AppKit
 				base.OnPaint (e);
 				NSGraphics.Current = e.Graphics;
 				try {
-					View.DrawRect (new RectangleF (0, 0, Width, Height));
+					View.DrawRect (View.Bounds);
 				} finally {
 					NSGraphics.Current = null;
 				}

@@ -35,6 +35,15 @@ namespace CaldeLia.Tests
 			return NSUrl.FromString (new Uri (file).AbsoluteUri);
 		}
 
+		/// <summary>Shows the progress window for files to bob@example.com, as Upload in the main window does.</summary>
+		static UploadProgressWindowController StartUpload (params string [] files)
+		{
+			var controller = new UploadProgressWindowController ();
+			controller.Initialize (new InputInformation { FilesToUpload = files.Select (Url).ToArray (), EMailReceiverAddresses = "bob@example.com", Remarks = "Hi" });
+			controller.ShowWindow (null);
+			return controller;
+		}
+
 		[Fact]
 		public void StartShowsMainWindowWithPreferencesMenuAndClosingItQuits ()
 		{
@@ -101,11 +110,7 @@ namespace CaldeLia.Tests
 		{
 			var files = new [] { TransferServiceFixture.NewFile (40000), TransferServiceFixture.NewFile (50000) };
 			UploadProgressWindowController controller = null;
-			Ui.Run (() => {
-				controller = new UploadProgressWindowController ();
-				controller.Initialize (new InputInformation { FilesToUpload = files.Select (Url).ToArray (), EMailReceiverAddresses = "bob@example.com", Remarks = "Hi" });
-				controller.ShowWindow (null);
-			});
+			Ui.Run (() => controller = StartUpload (files));
 
 			var link = Process.Start (new ProcessStartInfo ("xclip", "-o -selection clipboard") { UseShellExecute = false, RedirectStandardOutput = true }).StandardOutput.ReadToEnd ();
 			Assert.StartsWith (service.Prefix, link);
@@ -120,11 +125,7 @@ namespace CaldeLia.Tests
 		public void CancelWhileUploadingEndsCancelled ()
 		{
 			UploadProgressWindowController controller = null;
-			Ui.Run (() => {
-				controller = new UploadProgressWindowController ();
-				controller.Initialize (new InputInformation { FilesToUpload = new [] { Url (TransferServiceFixture.NewFile (8000000)) }, EMailReceiverAddresses = "bob@example.com", Remarks = "" });
-				controller.ShowWindow (null);
-			}, () => {
+			Ui.Run (() => controller = StartUpload (TransferServiceFixture.NewFile (8000000)), () => {
 				var cancel = Ui.Get<NSButton> (controller, "ButtonCancel");
 				if (Ui.Get<object> (controller, "_workflowState").ToString () == "Uploading" && cancel.Enabled)
 					((Button)cancel.Control).PerformClick ();
@@ -144,9 +145,7 @@ namespace CaldeLia.Tests
 			ThreadExceptionEventHandler seeWindow = (sender, e) => visibleAtError = controller.Window.IsVisible;
 			var error = Assert.Throws<Exception> (() => Ui.Run (() => {
 				Application.ThreadException += seeWindow;
-				controller = new UploadProgressWindowController ();
-				controller.Initialize (new InputInformation { FilesToUpload = new [] { Url (TransferServiceFixture.NewFile (2000)) }, EMailReceiverAddresses = "bob@example.com", Remarks = "" });
-				controller.ShowWindow (null);
+				controller = StartUpload (TransferServiceFixture.NewFile (2000));
 			}));
 			Application.ThreadException -= seeWindow;
 
