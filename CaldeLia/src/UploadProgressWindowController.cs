@@ -46,8 +46,8 @@ namespace CaldeLia
 		/// </summary>
 		public void CleanupBeforeClosing()
 		{
-			if(_zcsResult != null && _zcsResult.IsTempFile && _zcsResult.ZipFilePath != null)
-				File.Delete(_zcsResult.ZipFilePath);
+			if(_compressionResult != null && _compressionResult.IsTempFile && _compressionResult.ZipFilePath != null)
+				File.Delete(_compressionResult.ZipFilePath);
 		}
 		
 		// Shared initialization code
@@ -73,22 +73,22 @@ namespace CaldeLia
 			Uploading,
 		}
 
-		CompressionInformation _zcsInfo = null;
-		CompressionResult _zcsResult = null;
+		CompressionInformation _compressionInfo = null;
+		CompressionResult _compressionResult = null;
 		
-		VelneLioInformation _fscInfo = null;
-		VelneLioResult _fscResult = null;
+		VelneLioInformation _uploadInfo = null;
+		VelneLioResult _uploadResult = null;
 		
 		WorkflowState _workflowState = WorkflowState.Idle;
 		
 		/// <summary>
 		/// Distinct tokens identify each async operation so cancel targets the right one.
 		/// </summary>
-		readonly object _zscUserState = Guid.NewGuid();
-		readonly object _fscUserState = Guid.NewGuid();
+		readonly object _compressionUserState = Guid.NewGuid();
+		readonly object _uploadUserState = Guid.NewGuid();
 		
-		CompressionClient _zsc = null;
-		VelneLioClient _fsc = null;
+		CompressionClient _compressionClient = null;
+		VelneLioClient _uploadClient = null;
 		
 		InputInformation _inputInformation;
 		
@@ -102,29 +102,29 @@ namespace CaldeLia
 			
 			_workflowState = WorkflowState.Compressing;
 			
-			_zsc = new CompressionClient ();
-			_zsc.CompressionProgressChanged += zsc_CompressionProgressChanged;
-			_zsc.CompressionCompleted += zsc_CompressionCompleted;
+			_compressionClient = new CompressionClient ();
+			_compressionClient.CompressionProgressChanged += compressionClient_CompressionProgressChanged;
+			_compressionClient.CompressionCompleted += compressionClient_CompressionCompleted;
 			
 			// Calculate what to do...
 			LabelProgressText.StringValue = string.Empty;
 			
 			// --> Compress Files
-			_zcsInfo = new CompressionInformation ();
+			_compressionInfo = new CompressionInformation ();
 			// Lets the compressor decide, so it may return an original file instead of a temp
 			// archive; IsTempFile then stays false.
-			_zcsInfo.ForceCompression = false;
+			_compressionInfo.ForceCompression = false;
 			
-			_zcsInfo.ItemsToCompress = new CompressHeterogenousInfos ();
-			foreach(var _fileItem in _inputInformation.FilesToUpload){
-				_zcsInfo.ItemsToCompress.AddFile(_fileItem.Path);
+			_compressionInfo.ItemsToCompress = new CompressHeterogenousInfos ();
+			foreach(var fileItem in _inputInformation.FilesToUpload){
+				_compressionInfo.ItemsToCompress.AddFile(fileItem.Path);
 			}
-			_zsc.CompressionAsynchronously (_zcsInfo, _zscUserState);
+			_compressionClient.CompressionAsynchronously (_compressionInfo, _compressionUserState);
 
 			CompressingProgressControl.StartAnimation (this);
 		}
 		
-		void zsc_CompressionProgressChanged(object sender, CompressionProgressChangedEventArgs e)
+		void compressionClient_CompressionProgressChanged(object sender, CompressionProgressChangedEventArgs e)
 		{
 			LabelProgressText.StringValue = string.Format(Locale.GetText("CompressingFile"), Path.GetFileName(e.FilePath));
 		}
@@ -133,7 +133,7 @@ namespace CaldeLia
 		/// Success chains straight into the upload; cancel closes the app; an error is rethrown
 		/// after resetting state.
 		/// </summary>
-		void zsc_CompressionCompleted(object sender, CompressionCompletedEventArgs e)
+		void compressionClient_CompressionCompleted(object sender, CompressionCompletedEventArgs e)
 		{
 			if(e.Error != null)
 			{
@@ -171,28 +171,28 @@ namespace CaldeLia
 				LabelUploading.TextColor = NSColor.ControlText;
 				
 				// Stored before uploading so cleanup can later delete the archive.
-				_zcsResult = e.Result;
+				_compressionResult = e.Result;
 				
 				// Upload Files
 				_workflowState = WorkflowState.Uploading;
 				
-				_fsc = new VelneLioClient ();
-				_fsc.TransferFileProgressChanged += fsc_TransferFileProgressChanged;
-				_fsc.TransferFileCompleted += fsc_TransferFileCompleted;
+				_uploadClient = new VelneLioClient ();
+				_uploadClient.TransferFileProgressChanged += uploadClient_TransferFileProgressChanged;
+				_uploadClient.TransferFileCompleted += uploadClient_TransferFileCompleted;
 				
-				_fscInfo = new VelneLioInformation ();
-                _fscInfo.ServerWebServiceUri = new Uri (Environment.GetEnvironmentVariable ("CALDELIA_UPLOAD_SERVICE_URL") ?? "https://www.files.example/WebServices/WindowsClientCommunicationService.asmx");
-				_fscInfo.ClientFilePath = e.Result.ZipFilePath;
+				_uploadInfo = new VelneLioInformation ();
+                _uploadInfo.ServerWebServiceUri = new Uri (Environment.GetEnvironmentVariable ("CALDELIA_UPLOAD_SERVICE_URL") ?? "https://www.files.example/WebServices/WindowsClientCommunicationService.asmx");
+				_uploadInfo.ClientFilePath = e.Result.ZipFilePath;
 				// Splits the entered address string into separate recipients for the service.
-				_fscInfo.EMailReceiverAddresses = StringHelper.SplitEMailAddresses (_inputInformation.EMailReceiverAddresses, true);
-				_fscInfo.AdditionalRemarks = _inputInformation.Remarks;
-				_fscInfo.ReceiverLanguageCode = Locale.GetText ("UploadLang");
-				_fscInfo.UserUniqueID = MacClientUniqueID.ToString ();
-				_fsc.TransferFileAsynchronously (_fscInfo, _fscUserState);
+				_uploadInfo.EMailReceiverAddresses = StringHelper.SplitEMailAddresses (_inputInformation.EMailReceiverAddresses, true);
+				_uploadInfo.AdditionalRemarks = _inputInformation.Remarks;
+				_uploadInfo.ReceiverLanguageCode = Locale.GetText ("UploadLang");
+				_uploadInfo.UserUniqueID = MacClientUniqueID.ToString ();
+				_uploadClient.TransferFileAsynchronously (_uploadInfo, _uploadUserState);
 			}
 		}
 		
-		void fsc_TransferFileProgressChanged(object sender, TransferFileProgressChangedEventArgs e)
+		void uploadClient_TransferFileProgressChanged(object sender, TransferFileProgressChangedEventArgs e)
 		{
 			var title = string.Format(Locale.GetText("PercentageUploaded"), e.ProgressPercentage);
 			setProgressText(title);
@@ -205,7 +205,7 @@ namespace CaldeLia
 		/// On success the download link goes to the general pasteboard and the temp archive is
 		/// deleted. The app stays open with the finish notice.
 		/// </summary>
-		void fsc_TransferFileCompleted(object sender, TransferFileCompletedEventArgs e)
+		void uploadClient_TransferFileCompleted(object sender, TransferFileCompletedEventArgs e)
 		{
 			if(e.Error != null)
 			{
@@ -301,7 +301,7 @@ namespace CaldeLia
 			{
 				if(confirmCancel())
 			    {
-					_zsc.CancelAsynchronous(_zscUserState);
+					_compressionClient.CancelAsynchronous(_compressionUserState);
 					ButtonCancel.Enabled = false;
 					// Disabled so a second click cannot issue another cancel before the completion
 					// event arrives.
@@ -315,7 +315,7 @@ namespace CaldeLia
 			{
 			    if(confirmCancel())
 			    {
-					_fsc.CancelAsynchronous(_fscUserState);
+					_uploadClient.CancelAsynchronous(_uploadUserState);
 					ButtonCancel.Enabled = false;
 					ButtonCancel.Title = "Cancelling...";
 					

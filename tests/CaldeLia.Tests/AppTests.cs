@@ -118,7 +118,7 @@ namespace CaldeLia.Tests
 			File.WriteAllBytes (zipFile, new WebClient ().DownloadData (link));
 			using (var zip = new ZipFile (zipFile))
 				Assert.Equal (files.Select (Path.GetFileName), zip.Cast<ZipEntry> ().Select (e => e.Name));
-			Assert.False (File.Exists (Ui.Get<CompressionResult> (controller, "_zcsResult").ZipFilePath));
+			Assert.False (File.Exists (Ui.Get<CompressionResult> (controller, "_compressionResult").ZipFilePath));
 		}
 
 		[Fact]
