@@ -46,8 +46,8 @@ namespace ClientCompressLib
                 _userStateToLifetime[userState] = asyncOp;
             }
 
-            WorkerEventHandler n = new WorkerEventHandler(compressionWorker);
-            n.BeginInvoke(information, asyncOp, null, null);
+            WorkerEventHandler worker = new WorkerEventHandler(compressionWorker);
+            worker.BeginInvoke(information, asyncOp, null, null);
         }
 
         /// <summary>

@@ -25,7 +25,7 @@ namespace VelneLio.ClientUploadLib
         /// <summary>
         /// A chunk is sent at most five times: the first try plus four retries.
         /// </summary>
-        private const int MaxRetriesPerChunckCount = 4;
+        private const int MaxRetriesPerChunkCount = 4;
         private static readonly TimeSpan RetryChunkErrorPauseTime = new TimeSpan(0, 0, 5);
 
         /// <summary>
@@ -81,10 +81,10 @@ namespace VelneLio.ClientUploadLib
                 _userStateToLifetime[userState] = asyncOp;
             }
 
-            WorkerEventHandler n = new WorkerEventHandler(transferWorker);
+            WorkerEventHandler worker = new WorkerEventHandler(transferWorker);
             // Runs the worker on a thread-pool thread; the completion callback is posted back
             // through the AsyncOperation instead.
-            n.BeginInvoke(information, asyncOp, null, null);
+            worker.BeginInvoke(information, asyncOp, null, null);
         }
 
         public void CancelAsynchronous(object userState)
@@ -113,18 +113,17 @@ namespace VelneLio.ClientUploadLib
 
             // The entry assembly is null when called from unmanaged code, so this falls back to
             // this library for the version data.
-            Assembly ass = Assembly.GetEntryAssembly() ?? Assembly.GetExecutingAssembly();
-            string fileName = ass.Location;
+            Assembly assembly = Assembly.GetEntryAssembly() ?? Assembly.GetExecutingAssembly();
+            string fileName = assembly.Location;
 
-            List<UploadValue> uploadValues1 = new List<UploadValue>();
+            List<UploadValue> uploadValues = new List<UploadValue>();
             // Keys starting with two underscores carry built-in settings; custom values are
             // appended after them in the same list.
-            uploadValues1.Add(new UploadValue { Key = "__passwordMode", Value = ((int)information.PasswordMode).ToString(CultureInfo.InvariantCulture) });
-            uploadValues1.Add(new UploadValue { Key = "__sendEMailsBcc", Value = information.SendMailsToReceiversAsBcc.ToString(CultureInfo.InvariantCulture) });
-            uploadValues1.Add(new UploadValue { Key = "__storeInDropbox", Value = information.StoreInDropbox.ToString(CultureInfo.InvariantCulture) });
-            uploadValues1.Add(new UploadValue { Key = "__dropboxUserSecret", Value = information.DropboxUserSecret });
-            uploadValues1.Add(new UploadValue { Key = "__dropboxUserToken", Value = information.DropboxUserToken });
-            List<UploadValue> uploadValues = uploadValues1;
+            uploadValues.Add(new UploadValue { Key = "__passwordMode", Value = ((int)information.PasswordMode).ToString(CultureInfo.InvariantCulture) });
+            uploadValues.Add(new UploadValue { Key = "__sendEMailsBcc", Value = information.SendMailsToReceiversAsBcc.ToString(CultureInfo.InvariantCulture) });
+            uploadValues.Add(new UploadValue { Key = "__storeInDropbox", Value = information.StoreInDropbox.ToString(CultureInfo.InvariantCulture) });
+            uploadValues.Add(new UploadValue { Key = "__dropboxUserSecret", Value = information.DropboxUserSecret });
+            uploadValues.Add(new UploadValue { Key = "__dropboxUserToken", Value = information.DropboxUserToken });
 
             if (information.CustomValues != null && information.CustomValues.Length > 0)
             {
@@ -139,7 +138,7 @@ namespace VelneLio.ClientUploadLib
                 UserUniqueID = information.UserUniqueID,
                 TotalFileSizeBytes = PathHelper.GetFileLength(information.ClientFilePath),
                 ClientVersionDate = File.GetLastWriteTime(fileName),
-                ClientVersionNumber = ass.GetName().Version.ToString(),
+                ClientVersionNumber = assembly.GetName().Version.ToString(),
                 AdditionalRemarks = information.AdditionalRemarks,
                 EMailBody = information.EMailBody,
                 EMailSubject = information.EMailSubject,
@@ -166,7 +165,7 @@ namespace VelneLio.ClientUploadLib
             }
 
             // Verbindung mit dem Server herstellen
-            WindowsClientTransferInitializationResult networkBytesTransferInformation = ws.InitializeTransfer3(config);
+            WindowsClientTransferInitializationResult initializationResult = ws.InitializeTransfer3(config);
 
             VelneLioResult result = new VelneLioResult();
             using (FileStream fs = new FileStream(information.ClientFilePath, FileMode.Open, FileAccess.Read, FileShare.Read))
@@ -190,8 +189,8 @@ namespace VelneLio.ClientUploadLib
                     {
                         // Reported before the chunk is sent, so the last packet already shows 100
                         // percent.
-                        var p = new TransferFileProgressChangedEventArgs((int)(((double)currentPacketNumber + 1d) / (double)config.TotalNumberOfPackets * 100.0), asyncOperation.UserSuppliedState);
-                        asyncOperation.Post(_onProgressChangedDelegate, p);
+                        var progress = new TransferFileProgressChangedEventArgs((int)((currentPacketNumber + 1d) / config.TotalNumberOfPackets * 100.0), asyncOperation.UserSuppliedState);
+                        asyncOperation.Post(_onProgressChangedDelegate, progress);
                     }
 
                     byte[] bytesToTransfer;
@@ -207,7 +206,7 @@ namespace VelneLio.ClientUploadLib
                         bytesToTransfer = bytesLst.GetRange(0, bytesRead).ToArray();
                     }
 
-                    transferResult = safeTransferBytes(ws, networkBytesTransferInformation.UniqueID, bytesToTransfer, config.UserUniqueID, currentPacketNumber, config.TotalNumberOfPackets);
+                    transferResult = safeTransferBytes(ws, initializationResult.UniqueID, bytesToTransfer, config.UserUniqueID, currentPacketNumber, config.TotalNumberOfPackets);
 
                     // The server may ask for a packet again; the file is rewound to it and the
                     // counter is set one lower, to offset the increment below.
@@ -257,7 +256,7 @@ namespace VelneLio.ClientUploadLib
             {
                 try
                 {
-                    WindowsClientTransferBytesInformation ni = new WindowsClientTransferBytesInformation
+                    WindowsClientTransferBytesInformation bytesInformation = new WindowsClientTransferBytesInformation
                     {
                         UserUniqueID = userUniqueID,
                         UniqueID = token,
@@ -265,16 +264,14 @@ namespace VelneLio.ClientUploadLib
                         PacketNumber = currentPacketNumber
                     };
 
-                    WindowsClientTransferResult2 transferResult = ws.TransferBytes2(ni);
-
-                    return transferResult;
+                    return ws.TransferBytes2(bytesInformation);
                 }
                 catch (WebException)
                 {
                     retryCount++;
                     Interlocked.Increment(ref _totalRetryCount);
 
-                    if (retryCount > MaxRetriesPerChunckCount)
+                    if (retryCount > MaxRetriesPerChunkCount)
                     {
                         throw;
                     }
@@ -351,14 +348,14 @@ namespace VelneLio.ClientUploadLib
 
         private void transferWorker(VelneLioInformation information, AsyncOperation asyncOperation)
         {
-            VelneLioResult d = null;
+            VelneLioResult result = null;
             Exception exception = null;
 
             if (!taskCanceled(asyncOperation.UserSuppliedState))
             {
                 try
                 {
-                    d = doTransferFile(information, asyncOperation);
+                    result = doTransferFile(information, asyncOperation);
                 }
                 catch (Exception ex)
                 {
@@ -368,7 +365,7 @@ namespace VelneLio.ClientUploadLib
 
             // Canceled is checked again here, so a cancel during the upload marks the result as
             // canceled even if it completed.
-            completionMethod(d, exception, taskCanceled(asyncOperation.UserSuppliedState), asyncOperation);
+            completionMethod(result, exception, taskCanceled(asyncOperation.UserSuppliedState), asyncOperation);
         }
     }
 }

@@ -29,7 +29,7 @@ namespace VelneLio.ClientUploadLib
             set { _chunkSizeBytes = value; }
         }
         /// <summary>
-        /// A hundred milliseconds; this value is not read by the upload loop.
+        /// A hundred seconds (the last argument is seconds); this value is not read by the upload loop.
         /// </summary>
         private TimeSpan _chunkDelay = new TimeSpan(0,0,0,100);
         public TimeSpan ChunkDelay
