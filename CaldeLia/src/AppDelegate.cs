@@ -28,8 +28,7 @@ namespace CaldeLia
 		partial void MenuItemPreferencesClick (MonoMac.Foundation.NSObject sender)
 		{
 			var preferencesWindowController = new PreferencesWindowController();
-			var app = NSApplication.SharedApplication;
-			app.RunModalForWindow (preferencesWindowController.Window);
+			NSApplication.SharedApplication.RunModalForWindow (preferencesWindowController.Window);
 		}
 	}
 }

@@ -30,10 +30,9 @@ namespace CaldeLia
 		{			
 			// Reads the size from disk on every redraw; a file deleted after picking throws here.
 			var fileInfo = new FileInfo(Urls[row].Path);
-			var fileSize = (ulong)fileInfo.Length;
 			// The file name is taken from the percent-encoded URL and decoded for display, e.g.
 			// "My%20File.txt" shows as "My File.txt".
-			return new NSString (string.Format("{0} - {1}", makeReadableName(Path.GetFileName(Urls[row].AbsoluteString)), StringHelper.FormatFileSize(fileSize)));
+			return new NSString (string.Format("{0} - {1}", makeReadableName(Path.GetFileName(Urls[row].AbsoluteString)), StringHelper.FormatFileSize(fileInfo.Length)));
 		}
 		
 		static string makeReadableName(string str)

@@ -9,8 +9,7 @@ namespace CaldeLia
 		/// </summary>
 		public static NSImage LoadFromResource(string name)
 		{
-			var image = NSImage.ImageNamed(name);
-			return image;
+			return NSImage.ImageNamed(name);
 		}
 	}
 }

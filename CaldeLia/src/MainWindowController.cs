@@ -85,7 +85,7 @@ namespace CaldeLia
 
 			Window.MakeFirstResponder(buttonSelectFiles);
 
-            textReceiverEMails.Changed += (e, g) =>
+            textReceiverEMails.Changed += (sender, e) =>
             {
                 UpdateUI();
             };
@@ -253,8 +253,7 @@ namespace CaldeLia
         {
             // Upload needs at least one file and a valid address string. The check runs on the
             // whole trimmed text, which may hold several addresses.
-            var isEnabled = _filesToUpload.Urls.Count > 0 && StringHelper.IsValidEMailAddress(textReceiverEMails.StringValue.Trim());
-            buttonUpload.Enabled = isEnabled;
+            buttonUpload.Enabled = _filesToUpload.Urls.Count > 0 && StringHelper.IsValidEMailAddress(textReceiverEMails.StringValue.Trim());
         }
 
 		partial void buttonSelectFilesClick (MonoMac.Foundation.NSObject sender)
@@ -265,10 +264,9 @@ namespace CaldeLia
 			openPanel.CanChooseFiles = true;
 			// 1 is the OK response of the panel. Cancelling keeps the previous selection.
 			if (openPanel.RunModal () == 1) {
-				var result = openPanel.Urls;
 				// A new pick replaces the list rather than adding to it.
 				_filesToUpload.Urls.Clear();
-				_filesToUpload.Urls.AddRange(result);
+				_filesToUpload.Urls.AddRange(openPanel.Urls);
 
 				filesTableView.DataSource = _filesToUpload;
 				filesTableView.ReloadData();

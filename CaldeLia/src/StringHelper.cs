@@ -58,8 +58,7 @@ namespace CaldeLia {
         /// = 1. find must not be empty, since String.Replace throws on an empty search string.
         /// </summary>
         public static int CountOccurences(this string source, string find) {
-            int withoutChars = (source.Length - source.Replace(find, string.Empty).Length) / find.Length;
-            return withoutChars;
+            return (source.Length - source.Replace(find, string.Empty).Length) / find.Length;
         }
 
         /// <summary>
@@ -119,8 +118,7 @@ namespace CaldeLia {
             // Each element is checked as one address and is not split again. The first invalid
             // element ends the check.
             foreach (string emailAddress in emailAddresses) {
-                bool isValid = doIsValidEMailAddress(emailAddress);
-                if ((isValid == false)) {
+                if (!doIsValidEMailAddress(emailAddress)) {
                     return false;
                 }
             }
@@ -148,8 +146,7 @@ namespace CaldeLia {
                 return false;
             }
             foreach (string singleAddress in emailAddresses) {
-                bool isValid = doIsValidEMailAddress(singleAddress);
-                if ((isValid == false)) {
+                if (!doIsValidEMailAddress(singleAddress)) {
                     return false;
                 }
             }
@@ -167,19 +164,16 @@ namespace CaldeLia {
             if (string.IsNullOrEmpty(emailAddress)) {
                 return new string[0];
             }
-            string seperation = emailAddress;
             #region Splitten ------------------------------------------------
-            IEnumerable<string> parameters;
             // tokenize the string so that " contents are handled as a group
-            parameters = tokenize(seperation, new List<char>() {
+            IEnumerable<string> tokens = tokenize(emailAddress, new List<char>() {
                     '\"'}, new List<char>() {
                     ';', ',', '\r', '\n'});
             #endregion Splitten ------------------------------------------------
-            System.Collections.Generic.List<string> newEmailAddresses;
-            newEmailAddresses = new System.Collections.Generic.List<string>();
+            List<string> newEmailAddresses = new List<string>();
 
             #region Konvertierung -----
-            foreach (string inputEmailAddress in parameters) {
+            foreach (string inputEmailAddress in tokens) {
                 // Whitespace-only tokens are dropped, so the result holds no empty entries.
                 string outputEmailAddress = inputEmailAddress.Trim();
                 if (!string.IsNullOrEmpty(outputEmailAddress)) {
